@@ -44,9 +44,7 @@ public class Float1 : MonoBehaviour
         Vector3 up = Vector3.Cross(forward, right);
 
         waterRot = Quaternion.Lerp(waterRot, Quaternion.LookRotation(forward, -up), 0.02f);
-        // The rotation is never reset first, so the smoothed water rotation builds up on top of
-        // the previous frame's rotation.
-        transform.rotation *= waterRot;
+        transform.rotation = waterRot;
         
         position.y = (water.Sample(position.x + 0.5f, position.z + 0.5f) + 0.2f) * 9;
 
