@@ -12,14 +12,14 @@ public class oceanMesh : MonoBehaviour
 
     void Update()
     {
-        // Builds a whole new mesh every frame, a 101 by 101 grid of vertices.
+        // Refills one mesh every frame, a 101 by 101 grid of vertices.
         Generate();
     }
 
 
     private void Generate()
     {
-        GetComponent<MeshFilter>().mesh = mesh = new Mesh();
+        if (mesh == null) GetComponent<MeshFilter>().mesh = mesh = new Mesh();
         mesh.name = "Procedural Grid";
 
         // One more vertex than cells on each axis: (100+1)*(100+1) = 10201 vertices.

@@ -127,6 +127,9 @@ public class WaterTests : SceneTest
         MeshFilter filter = Add<MeshFilter>("Ocean");
         filter.gameObject.AddComponent<oceanMesh>();
         Engine.Run(Engine.FrameLength);
+        Mesh mesh = filter.mesh;
+        Engine.Run(Engine.FrameLength);
+        Assert.Same(mesh, filter.mesh);
         Assert.Equal(101 * 101, filter.mesh.vertices.Length);
         Assert.Equal(100 * 100 * 6, filter.mesh.triangles.Length);
         Assert.Equal(new[] { 0, 101, 1, 1, 101, 102 }, filter.mesh.triangles.Take(6));
