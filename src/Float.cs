@@ -66,12 +66,12 @@ public class Float : MonoBehaviour
             if (players[i] != null)
             {
                 // Calculate distance from the 'platform'
-                Vector3 aux1 = (Vector3) players[i].position;
-                Vector3 aux2 = (Vector3) transform.position;
-                float distance = Mathf.Sqrt(Mathf.Pow(aux1.x - aux2.x, 2) + Mathf.Pow(aux1.z - aux2.z, 2));
+                Vector3 playerPosition = players[i].position;
+                Vector3 platformPosition = transform.position;
+                float distance = Mathf.Sqrt(Mathf.Pow(playerPosition.x - platformPosition.x, 2) + Mathf.Pow(playerPosition.z - platformPosition.z, 2));
 
                 // Calculate direction towards platform center
-                Vector3 dir = new Vector3(aux2.x - aux1.x, 0, aux2.z - aux1.z);
+                Vector3 dir = new Vector3(platformPosition.x - playerPosition.x, 0, platformPosition.z - playerPosition.z);
 
                 // Calculate tangent
                 Vector3 tangent = Vector3.Cross(dir.normalized, transform.up);
