@@ -80,8 +80,7 @@ public abstract class PowerUp : MonoBehaviour
 
     protected float GetTargetWeight()
     {
-        float weight = target.playerWeight;
-        return weight;
+        return target.playerWeight;
     }
     protected void SetTargetWeight(float value)
     {
@@ -90,8 +89,7 @@ public abstract class PowerUp : MonoBehaviour
 
     protected float GetTargetHitStrength()
     {
-        float hitStrength = target.hitForce;
-        return hitStrength;
+        return target.hitForce;
     }
     protected void SetTargetHitStrength(float value)
     {
@@ -104,8 +102,7 @@ public abstract class PowerUp : MonoBehaviour
     /// </summary>
     protected float GetTargetFriction()
     {
-        float friction = 0.0f;
-        return friction;
+        return 0.0f;
     }
     protected void SetTargetFriction(float value)
     {
