@@ -23,12 +23,12 @@ public class FloatMean
 
     public float GetValue()
     {
-        float temp = 0;
+        float sum = 0;
         for (int i = 0; i < floats.Count; i++)
-            temp += floats[i];
+            sum += floats[i];
 
         // With no samples added this divides zero by zero and returns NaN.
-        return temp / floats.Count;
+        return sum / floats.Count;
     }
 
 }
